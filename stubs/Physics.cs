@@ -40,7 +40,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public Collider2D collider;
     }
 
     public struct RaycastHit2D
@@ -175,7 +174,7 @@ namespace UnityEngine
             foreach (var (to, other) in new[] { (a, b), (b, a) })
             {
                 if (!to.gameObject || !to.gameObject.activeInHierarchy) continue;
-                object arg = trigger ? other : new Collision2D { gameObject = other.gameObject, collider = other };
+                object arg = trigger ? other : new Collision2D { gameObject = other.gameObject };
                 foreach (var script in to.gameObject.components.OfType<MonoBehaviour>().ToList())
                     script.Send((trigger ? "OnTrigger" : "OnCollision") + phase, arg);
             }
