@@ -124,8 +124,8 @@ namespace UnityEngine
         // Moves one axis at a time and stops against solid colliders, resting in touch with them.
         static void Move(Rigidbody2D body, Vector2 delta)
         {
-            var own = Colliders().Where(c => !c.isTrigger && Body(c) == body).ToList();
-            var others = Colliders().Where(c => !c.isTrigger && Body(c) != body).ToList();
+            var solid = Colliders().Where(c => !c.isTrigger).ToLookup(c => Body(c) == body);
+            IEnumerable<Collider2D> own = solid[true], others = solid[false];
             for (int i = 0, j = 1; i < 2; i++, j--)
             {
                 float d = delta[i];
