@@ -46,7 +46,7 @@ public class GameManager : MonoBehaviour
         }
 
         //Si se pulsa 'Q' desde el menú de pausa se vuelve al menú principal
-        if(Input.GetKeyDown(KeyCode.Q))
+        if(Input.GetKeyDown(KeyCode.Q) && isPause)
         {
             // Resuming first puts timeScale and audio back, since both are global and would stay
             // paused in the loaded scene.

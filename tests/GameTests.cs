@@ -176,7 +176,9 @@ public class GameTests
     [Fact]
     public void EscapePausesAndResumesAndQGoesBackToTheMenu()
     {
-        Play("start", "return", "escape");
+        Play("start", "return", "q");
+        Assert.False(Scenes.timeline);
+        Play("escape");
         Assert.Equal(0f, Time.timeScale);
         Assert.True(AudioListener.pause);
         Assert.True(Find("PauseScreen").activeSelf && Find("PauseText").activeSelf);
